@@ -7,6 +7,17 @@ using System.Linq;
 
 namespace ScriptedExperienceManager
 {
+	//holds a name and its values, e.g. a tuple or variable
+	class Pair<T1, T2>
+	{
+		public T1 First { get; private set; }
+		public T2 Second { get; private set; }
+		internal Pair(T1 first, T2 second){
+			First = first;
+			Second = second;
+		}
+	}
+
 	static class Pair
 	{
 		public static Pair<T1, T2> New<T1, T2>(T1 first, T2 second){
@@ -134,11 +145,11 @@ namespace ScriptedExperienceManager
 			programLines.Add("groundedAction = groundedAction.Replace(t, var.Second[varIndex]);}}");
 
 			programLines.Add("if (groundedAction.Contains(\"; wait\")){");
-			programLines.Add("Console.WriteLine(\"start \" + groundedAction.Substring(0, action.IndexOf(';')));");
+			programLines.Add("Console.WriteLine(\"start \" + groundedAction.Substring(0, groundedAction.IndexOf(';')));");
 			programLines.Add("string arg = action.Split(' ').Last<string>();");
-			programLines.Add("if (arg.Equals(\"started\")) while ((line = Console.ReadLine()) != \"started \" + groundedAction.Substring(0, action.IndexOf(';')).Replace(\"'\", \"\").Replace(\";\", \"\")) { }");
+			programLines.Add("if (arg.Equals(\"started\")) while ((line = Console.ReadLine()) != \"started \" + groundedAction.Substring(0, groundedAction.IndexOf(';')).Replace(\"'\", \"\").Replace(\";\", \"\")) { }");
 
-			programLines.Add("else if (arg.Equals(\"succeeded\")) while ((line = Console.ReadLine()) != \"succeeded \" + action.Substring(0, action.IndexOf(';')).Replace(\"'\", \"\").Replace(\";\", \"\")) { }");
+			programLines.Add("else if (arg.Equals(\"succeeded\")) while ((line = Console.ReadLine()) != \"succeeded \" + groundedAction.Substring(0, groundedAction.IndexOf(';')).Replace(\"'\", \"\").Replace(\";\", \"\")) { }");
 
 			programLines.Add("else Thread.Sleep(Int32.Parse(arg) * 1000); }");
 			programLines.Add("else Console.WriteLine(\"start \" + groundedAction.Replace(\"; \", \"\")); }");
@@ -337,11 +348,10 @@ namespace ScriptedExperienceManager
 						}
 					//named variable
 					}else if (items[0].Contains("$")){
-						lines.Add("foreach (Pair<string, string[]> var in varList){");
+						lines.Add("foreach (Pair<string, string[]> var in varList.Where(v => v.First.Equals(\"" + items[0].Substring(1, tupleIndex - 1) + "\"))){");
 						if (tupleValues.Count > 0){
 							foreach (String val in tupleValues){
-								lines.Add("if(checkVar(\"" + items[0].Substring(1, tupleIndex - 1)  + "\", " 
-									+ index + ", \"" + val + "\")){");
+								lines.Add("if(var.Second[" + index + "].Equals(\"" + val + "\")){");
 								lines.Add("groundActionWithVariable(var, \"" + groundedActions.ElementAt(k + 1) + "\", line);");
 								lines.Add("}");
 							}
@@ -446,6 +456,7 @@ namespace ScriptedExperienceManager
 					output.Add(actions.ElementAt(i + 1));
 					//skip next action
 					i += 1;
+					continue;
 				}else if (tempString.Contains("[")){
 
 					foreach (String item in tempString.Split(actionDelimiters)){
