@@ -599,8 +599,8 @@ namespace ScriptedExperienceManager
 
 				//Ignore multi-line comments
 				if (s.StartsWith("/**")){
-					while (!(s = fileLines[++x]).Contains("*/")){
-						;
+					while (!s.Contains("*/")){
+						s = fileLines[++x];
 					}
 					continue;
 				}

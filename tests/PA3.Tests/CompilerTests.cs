@@ -53,6 +53,7 @@ namespace PA3.Tests
 				/**
 				 * a comment block
 				 */
+				/** a one-line comment block */
 				place[Cottage, CottageDoor]
 				place[Tavern, TavernDoor]
 				$player[Bob, Cottage]
