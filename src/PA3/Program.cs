@@ -171,11 +171,11 @@ namespace ScriptedExperienceManager
 			programLines.Add("string line;");
 
 			foreach (Pair<string, string[]> tuple in variables){
-				String varName = "varList.Add(new Pair<string, string[]>(\"" + tuple.First + "\", new string[]{";
+				String varLine = "varList.Add(new Pair<string, string[]>(\"" + tuple.First + "\", new string[]{";
 				foreach (String tupleValue in tuple.Second){
-					varName += "\"" + tupleValue + "\",";
+					varLine += "\"" + tupleValue + "\",";
 				}
-				programLines.Add(varName.Substring(0, varName.Length-1) + "}));");
+				programLines.Add(varLine.Substring(0, varLine.Length-1) + "}));");
 			}
 
 			//Program initial output
@@ -443,7 +443,7 @@ namespace ScriptedExperienceManager
 
 			String tempLine;
 			int openIndex = -1;
-			int closeIndex = 0;
+			int termStart = 0;
 			int index;
 			String tempString;
 			for (int i = 0; i < actions.Count; i++){
@@ -462,21 +462,21 @@ namespace ScriptedExperienceManager
 					foreach (String item in tempString.Split(actionDelimiters)){
 						if (item.Contains("[")){
 							openIndex = item.LastIndexOf('[');
-							closeIndex = item.IndexOf('[') + 1;
+							termStart = item.IndexOf('[') + 1;
 
 
-							if (openIndex + 1 == closeIndex)
-								closeIndex = 0;
+							if (openIndex + 1 == termStart)
+								termStart = 0;
 						}
 
 						//Replace occurrences of var[i] with actual value for n tuple
 						//Note - does not currently work for
 						//cases another tuple with (i) of other type is same value as spefified var[$name[i]]
 						//This is ok for this homework assignment
-						if (item.Contains("[") && item.Substring(closeIndex, openIndex - closeIndex).Equals(termType)){
+						if (item.Contains("[") && item.Substring(termStart, openIndex - termStart).Equals(termType)){
 							index = Convert.ToInt32(item.Substring(openIndex + 1, item.IndexOf(']') - openIndex - 1));
 
-							tempLine = tempLine.Replace(item.Substring(closeIndex, item.IndexOf(']') - closeIndex+1), values[index]);
+							tempLine = tempLine.Replace(item.Substring(termStart, item.IndexOf(']') - termStart+1), values[index]);
 						}
 					}
 				}
@@ -492,18 +492,18 @@ namespace ScriptedExperienceManager
 		 * player[name, cash] will produce <"player", {"name", "cash"}>.
 		 **/
 		private static Pair<string, string[]> parseTuple(string s){
-			String str = s.Substring(0, s.IndexOf('['));
+			String name = s.Substring(0, s.IndexOf('['));
 
 			Regex r = new Regex("\\[.*\\]");
 			Match m = r.Match(s);
-			String[] mstrings = m.Value.Substring(1, m.Value.Length - 2).Split(',');
+			String[] values = m.Value.Substring(1, m.Value.Length - 2).Split(',');
 
 
-			for (int i = 0; i < mstrings.Length; i++)
-				if (mstrings[i].StartsWith(" "))
-					mstrings[i] = mstrings[i].Substring(1, mstrings[i].Length-1);
+			for (int i = 0; i < values.Length; i++)
+				if (values[i].StartsWith(" "))
+					values[i] = values[i].Substring(1, values[i].Length-1);
 
-			return new Pair<string, string[]>(str.Replace("$", ""), mstrings);
+			return new Pair<string, string[]>(name.Replace("$", ""), values);
 		}
 
 		/**
